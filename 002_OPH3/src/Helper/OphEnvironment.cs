@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using OPH3.Testing;
 using OPH3.Properties;
+using WELVILIA;
 #endregion
 
 namespace OPH3.Helper

@@ -13,7 +13,7 @@ namespace OPH3.Testing
 		/// Returns defaultAnswer in every case; the question, options and rememberAnswer do not
 		/// affect the result.
 		/// </summary>
-		public static bool Ask(string question, string option1, string option2, bool defaultAnswer, bool rememberAnswer)
+		public static bool Ask(string question, string option1, string option2, bool defaultAnswer, bool rememberAnswer = true)
 		{
 			try
 			{

@@ -4,6 +4,8 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
+using OPH3.Helper;
+
 namespace WELVILIA.Framework
 {
 	public class Page : System.Windows.Forms.UserControl
@@ -51,7 +53,7 @@ namespace WELVILIA.Framework
 		{
 			System.Windows.Forms.Button b = sender as System.Windows.Forms.Button;
 			if (b != null) {
-				Helper.Logging.WriteLine ("User click [{0}] button on page [{1}]", b.Name, this.Name);
+				Logging.WriteLine ("User click [{0}] button on page [{1}]", b.Name, this.Name);
 			}
 		}
 

@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+using OPH3.Helper;
+
 namespace WELVILIA.Framework
 {
 	public class PageContainer : System.Windows.Forms.Panel
@@ -69,7 +71,7 @@ namespace WELVILIA.Framework
 					if (page.DefaultButton != null) page.DefaultButton.Select ();
 					currentPage = page;
 					page.Show ();
-					Helper.Logging.WriteLine ("Page [{0}] display", page.Name);
+					Logging.WriteLine ("Page [{0}] display", page.Name);
 
 					page.Focus ();
 				}

@@ -5,6 +5,7 @@ using System.Threading;
 using WELVILIA.Framework;
 using MapiAdminTest;
 using WELVILIA.Helper;
+using OPH3.Helper;
 
 namespace WELVILIA.Pages
 {
@@ -28,7 +29,7 @@ namespace WELVILIA.Pages
 		{
             get
             {
-                return Helper.Environment.IsOutlookVersionGreaterThan2003();
+                return OphEnvironment.IsOutlookVersionGreaterThan2003();
             }
 		}
 		#endregion
@@ -200,7 +201,7 @@ namespace WELVILIA.Pages
 		/// </summary>
 		static BusinessLogic()
 		{
-            EnableCachedMode = Helper.Environment.IsOutlookVersionGreaterThan2003() && SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, true);
+            EnableCachedMode = OphEnvironment.IsOutlookVersionGreaterThan2003() && SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, true);
             ProfileName = SettingsManager.Instance[SettingType.ProfileName];
             UserName = SettingsManager.Instance[SettingType.UserPrincipalName];
             SetDefaultProfile = SettingsManager.Instance.GetSettingBool(SettingType.SetProfileDefault, true);
@@ -218,12 +219,12 @@ namespace WELVILIA.Pages
 		/// </summary>
 		public static void FromCheckIfOutlookClosed(PageContainer container)
 		{
-			if (Helper.Environment.IsMailClientsClosed())
+			if (OphEnvironment.IsMailClientsClosed())
 			{
-                if (Helper.Environment.IsAbleCreateRPCHTTPS())
+                if (OphEnvironment.IsAbleCreateRPCHTTPS())
                 {
                     ProfileType = "RPC/HTTPS";
-                    if (Helper.Environment.IsOutlookVersionGreaterThan2007())
+                    if (OphEnvironment.IsOutlookVersionGreaterThan2007())
                     {
                         FromCheckProfileExist(container);
                     }
@@ -249,7 +250,7 @@ namespace WELVILIA.Pages
 		/// <param name="container">A PageContainer</param>
 		public static void FromCheckProfileExist(PageContainer container)
 		{
-            if (Helper.Environment.IsProfileExists(ProfileName))
+            if (OphEnvironment.IsProfileExists(ProfileName))
 			{
 				container.ShowPage(typeof(OverwriteProfilePage));
 			}
@@ -277,21 +278,22 @@ namespace WELVILIA.Pages
 			Error = string.Empty;
 			try
 			{
-                if (Helper.Environment.IsCredentialValid(SettingsManager.Instance[SettingType.RpcHttpsServerFqdn], new NetworkCredential(BusinessLogic.UserName, BusinessLogic.Password), TimeSpan.FromMinutes(1)))
+                if (OphEnvironment.IsCredentialValid(SettingsManager.Instance[SettingType.RpcHttpsServerFqdn], new NetworkCredential(BusinessLogic.UserName, BusinessLogic.Password), TimeSpan.FromMinutes(1)))
                 {
-                    string createProfileErrorResult = string.Empty;
                     // The mailbox name becomes a wildcard over the internal domain: "Corp.Local"
                     // gives "*.corp.local".
                     string tmpMailboxServerFqdn = "*." + MapiAdminTest.SettingsManager.Instance[SettingType.InternalDomainFqdn].ToLower();
-                    Helper.Mapi.CreateProfile(BusinessLogic.ProfileName, tmpMailboxServerFqdn,
+                    string createProfileErrorResult = Mapi.CreateProfile(BusinessLogic.ProfileName, tmpMailboxServerFqdn,
                          SettingsManager.Instance[SettingType.MailboxServerFqdn].ToLower(),
                          SettingsManager.Instance[SettingType.RpcHttpsServerFqdn].ToLower(),
                          SettingsManager.Instance[SettingType.RpcHttpsCertSubjName].ToLower(),
                          BusinessLogic.UserName, BusinessLogic.UserName, BusinessLogic.Password,
-                         Helper.Environment.IsSupportSaveCredential(),
-                         BusinessLogic.EnableCachedMode, BusinessLogic.RememberPassword,
-                         BusinessLogic.ProfileType == "RPC/HTTPS", ref createProfileErrorResult);
-                    // Whatever CreateProfile leaves in the ref string becomes Error.
+                         SettingsManager.Instance[SettingType.UserSamAccountName],
+                         SettingsManager.Instance[SettingType.DomainNetbiosName],
+                         BusinessLogic.EnableCachedMode,
+                         BusinessLogic.RememberPassword && OphEnvironment.IsSupportSaveCredential(),
+                         BusinessLogic.ProfileType == "RPC/HTTPS", BusinessLogic.SetDefaultProfile);
+                    // Whatever CreateProfile returns becomes Error.
                     BusinessLogic.Error = createProfileErrorResult;
                 }
                 else

@@ -6,7 +6,8 @@ using System.Text.RegularExpressions;
 using WELVILIA.Helper;
 using WELVILIA.Framework;
 using MapiAdminTest;
-using Environment = WELVILIA.Helper.Environment;
+using OPH3.Helper;
+using Environment = OPH3.Helper.OphEnvironment;
 
 namespace WELVILIA.Pages
 {
