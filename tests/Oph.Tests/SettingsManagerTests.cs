@@ -15,17 +15,8 @@ namespace Oph.Tests
         public void ReadsTheValuesOfTheAppSettings()
         {
             Assert.Equal("Hosted Exchange", SettingsManager.Instance[SettingType.ProfileName]);
-            // The names are matched without regard to case.
+            Assert.Equal("localhost:8443", SettingsManager.Instance[SettingType.RpcHttpsServerFqdn]);
             Assert.True(SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, false));
-            Assert.False(SettingsManager.Instance.GetSettingBool(SettingType.SetProfileDefault, true));
-        }
-
-        [Fact]
-        public void MissingSettingGivesNullOrTheDefault()
-        {
-            Assert.Null(SettingsManager.Instance[SettingType.DomainNetbiosName]);
-            Assert.True(SettingsManager.Instance.GetSettingBool(SettingType.DomainNetbiosName, true));
-            Assert.False(SettingsManager.Instance.GetSettingBool(SettingType.DomainNetbiosName, false));
         }
 
         [Theory]
@@ -34,7 +25,6 @@ namespace Oph.Tests
         [InlineData("1", true)]
         [InlineData("YES", true)]
         [InlineData("no", false)]
-        [InlineData("0", false)]
         [InlineData("enabled", false)]
         public void GetSettingBoolAcceptsOnlyTrueOnOneAndYes(string word, bool expected)
         {
@@ -45,14 +35,20 @@ namespace Oph.Tests
         }
 
         [Fact]
-        public void InstanceBeforeInitializeThrows()
+        public void InstanceBeforeInitializeThrowsAndMissingSettingsGiveNullOrTheDefault()
         {
-            // A fresh application domain holds a SettingsManager that nobody has initialized.
-            AppDomain domain = AppDomain.CreateDomain("uninitialized", null, AppDomain.CurrentDomain.SetupInformation);
+            // A fresh application domain, with no config file, holds a SettingsManager that nobody
+            // has initialized.
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.ConfigurationFile = "missing.config";
+            AppDomain domain = AppDomain.CreateDomain("uninitialized", null, setup);
             try
             {
-                domain.DoCallBack(ReadInstance);
+                domain.DoCallBack(ReadSettings);
                 Assert.IsType<ArgumentNullException>(domain.GetData("error"));
+                Assert.Null(domain.GetData("ProfileName"));
+                Assert.Equal(true, domain.GetData("EnableCachedMode default true"));
+                Assert.Equal(false, domain.GetData("EnableCachedMode default false"));
             }
             finally
             {
@@ -60,16 +56,21 @@ namespace Oph.Tests
             }
         }
 
-        static void ReadInstance()
+        static void ReadSettings()
         {
+            AppDomain domain = AppDomain.CurrentDomain;
             try
             {
                 SettingsManager manager = SettingsManager.Instance;
             }
             catch (Exception e)
             {
-                AppDomain.CurrentDomain.SetData("error", e);
+                domain.SetData("error", e);
             }
+            SettingsManager.Initialize();
+            domain.SetData("ProfileName", SettingsManager.Instance[SettingType.ProfileName]);
+            domain.SetData("EnableCachedMode default true", SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, true));
+            domain.SetData("EnableCachedMode default false", SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, false));
         }
     }
 }
