@@ -16,12 +16,13 @@ namespace OutlookStandIn
 
 		/// <summary>
 		/// /regserver registers this executable as Outlook; /profile NAME prints that profile; with no
-		/// switch it runs until its standard input ends. Each start is written to OUTLOOK.exe.log.txt.
+		/// switch it runs until its standard input ends. Each start is written to OUTLOOK.exe.log.txt,
+		/// each argument in brackets.
 		/// </summary>
 		static int Main(string[] args)
 		{
 			string path = Assembly.GetExecutingAssembly().Location;
-			File.AppendAllText(path + ".log.txt", DateTime.Now + " started with: " + string.Join(" ", args) + Environment.NewLine);
+			File.AppendAllText(path + ".log.txt", DateTime.Now + " started with: [" + string.Join("] [", args) + "]" + Environment.NewLine);
 
 			if (args.Length == 1 && string.Equals(args[0], "/regserver", StringComparison.OrdinalIgnoreCase))
 			{
