@@ -12,52 +12,29 @@ namespace Oph.Tests
         [Fact]
         public void MapiWritesTheProfileWithoutThePasswordReplacesItAndSetsTheDefaultWhenAsked()
         {
-            // Mono's registry loses a key's values when another handle to it closes: each read
-            // opens its own handle.
-            object oldDefault = DefaultProfile(null);
-            try
+            Profiles.Default("Other");
+            Assert.False(Mapi.MapiProfileExists(TestProfile));
+            Assert.Equal("", Mapi.CreateProfile(TestProfile, "*.hosted.local", "localhost", "localhost:8443", "msstd:localhost",
+                "jdoe@example.com", "jdoe@example.com", "secret", "jdoe", "HOSTED", true, true, true, false));
+            Assert.True(Mapi.MapiProfileExists(TestProfile));
+            Assert.Equal("Other", Profiles.Default(null));
+            using (RegistryKey profile = Profiles.Open(TestProfile))
             {
-                DefaultProfile("Other");
-                Assert.False(Mapi.MapiProfileExists(TestProfile));
-                Assert.Equal("", Mapi.CreateProfile(TestProfile, "*.hosted.local", "localhost", "localhost:8443", "msstd:localhost",
-                    "jdoe@example.com", "jdoe@example.com", "secret", "jdoe", "HOSTED", true, true, true, false));
-                Assert.True(Mapi.MapiProfileExists(TestProfile));
-                Assert.Equal("Other", DefaultProfile(null));
-                using (RegistryKey profile = Profiles.Open(TestProfile))
-                {
-                    Assert.Equal("localhost:8443", profile.GetValue("RpcHttpsServer"));
-                    Assert.Equal("HOSTED", profile.GetValue("DomainNetbiosName"));
-                    Assert.Equal(1, profile.GetValue("EnableCachedMode"));
-                    foreach (string name in profile.GetValueNames())
-                        Assert.NotEqual("secret", profile.GetValue(name));
-                }
-
-                Assert.Equal("", Mapi.CreateProfile(TestProfile, "*.hosted.local", "localhost", "localhost:8443", "msstd:localhost",
-                    "other@example.com", "other@example.com", "secret", null, null, false, false, false, true));
-                Assert.Equal(TestProfile, DefaultProfile(null));
-                using (RegistryKey profile = Profiles.Open(TestProfile))
-                {
-                    Assert.Equal("other@example.com", profile.GetValue("Mailbox"));
-                    Assert.Equal("", profile.GetValue("UserSamAccountName"));
-                    Assert.Equal(0, profile.GetValue("EnableCachedMode"));
-                }
+                Assert.Equal("localhost:8443", profile.GetValue("RpcHttpsServer"));
+                Assert.Equal("HOSTED", profile.GetValue("DomainNetbiosName"));
+                Assert.Equal(1, profile.GetValue("EnableCachedMode"));
+                foreach (string name in profile.GetValueNames())
+                    Assert.NotEqual("secret", profile.GetValue(name));
             }
-            finally
-            {
-                DefaultProfile(oldDefault ?? "");
-            }
-        }
 
-        /// <summary>
-        /// Reads the store's default profile; sets it first when given a value.
-        /// </summary>
-        static object DefaultProfile(object value)
-        {
-            using (RegistryKey profiles = Registry.CurrentUser.CreateSubKey(Profiles.Key))
+            Assert.Equal("", Mapi.CreateProfile(TestProfile, "*.hosted.local", "localhost", "localhost:8443", "msstd:localhost",
+                "other@example.com", "other@example.com", "secret", null, null, false, false, false, true));
+            Assert.Equal(TestProfile, Profiles.Default(null));
+            using (RegistryKey profile = Profiles.Open(TestProfile))
             {
-                if (value != null)
-                    profiles.SetValue("DefaultProfile", value);
-                return profiles.GetValue("DefaultProfile");
+                Assert.Equal("other@example.com", profile.GetValue("Mailbox"));
+                Assert.Equal("", profile.GetValue("UserSamAccountName"));
+                Assert.Equal(0, profile.GetValue("EnableCachedMode"));
             }
         }
 

@@ -8,7 +8,7 @@ namespace Oph.Tests
     {
         public SettingsManagerTests()
         {
-            SettingsManager.Initialize();
+            TestSettings.Initialize();
         }
 
         [Fact]
@@ -39,7 +39,8 @@ namespace Oph.Tests
         {
             // A fresh application domain, with no config file, holds a SettingsManager that nobody
             // has initialized.
-            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
             setup.ConfigurationFile = "missing.config";
             AppDomain domain = AppDomain.CreateDomain("uninitialized", null, setup);
             try

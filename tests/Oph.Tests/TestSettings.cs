@@ -10,22 +10,44 @@ using Xunit;
 namespace Oph.Tests
 {
     /// <summary>
-    /// Gives one setting another value for the length of a test (Mono does not reload a changed
-    /// config file); Dispose re-reads the test assembly's appSettings.
+    /// Gives one setting another value for the length of a test; Dispose puts the old one back.
     /// </summary>
     sealed class TestSettings : IDisposable
     {
+        static bool initialized;
+
+        readonly SettingType setting;
+        readonly string oldValue;
+
+        /// <summary>
+        /// Reads the test assembly's appSettings, once a run, as the program reads them once at its
+        /// start: under Mono they read empty once System.Web has been used (OwaAuth does).
+        /// </summary>
+        public static void Initialize()
+        {
+            if (!initialized)
+                SettingsManager.Initialize();
+            initialized = true;
+        }
+
         public TestSettings(SettingType setting, string value)
         {
-            Hashtable settings = (Hashtable)typeof(SettingsManager)
-                .GetField("settings", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(SettingsManager.Instance);
-            settings[setting] = value;
+            Initialize();
+            this.setting = setting;
+            oldValue = SettingsManager.Instance[setting];
+            Settings()[setting] = value;
         }
 
         public void Dispose()
         {
-            SettingsManager.Initialize();
+            Settings()[setting] = oldValue;
+        }
+
+        static Hashtable Settings()
+        {
+            return (Hashtable)typeof(SettingsManager)
+                .GetField("settings", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(SettingsManager.Instance);
         }
     }
 }

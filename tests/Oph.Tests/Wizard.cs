@@ -104,6 +104,29 @@ namespace Oph.Tests
         }
     }
 
+    /// <summary>
+    /// The hosted Exchange stand-in that stubs/prepare.sh starts (stubs/owa/server.py).
+    /// </summary>
+    static class OwaStandIn
+    {
+        public const string Server = "localhost:8443";
+
+        /// <summary>
+        /// The requests that the stand-in logged while the action ran, a line each.
+        /// </summary>
+        public static string RequestsDuring(Action action)
+        {
+            string log = Path.Combine(Repo.Root, "stubs", "owa", "run", "access.log");
+            long length = new FileInfo(log).Length;
+            action();
+            using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                stream.Seek(length, SeekOrigin.Begin);
+                return new StreamReader(stream).ReadToEnd();
+            }
+        }
+    }
+
     static class Profiles
     {
         public const string Key = @"Software\Microsoft\Windows NT\CurrentVersion\Windows Messaging Subsystem\Profiles";
@@ -116,6 +139,20 @@ namespace Oph.Tests
         public static RegistryKey Open(string name)
         {
             return Registry.CurrentUser.OpenSubKey(Key + "\\" + name);
+        }
+
+        /// <summary>
+        /// Reads the store's default profile; sets it first when given a value. Mono's registry
+        /// loses a key's values when another handle to it closes: each call opens its own handle.
+        /// </summary>
+        public static object Default(object value)
+        {
+            using (RegistryKey profiles = Registry.CurrentUser.CreateSubKey(Key))
+            {
+                if (value != null)
+                    profiles.SetValue("DefaultProfile", value);
+                return profiles.GetValue("DefaultProfile");
+            }
         }
     }
 
@@ -130,7 +167,6 @@ namespace Oph.Tests
 
         static Control StartThread()
         {
-            SettingsManager.Initialize();
             Control control = null;
             ManualResetEvent ready = new ManualResetEvent(false);
             Thread thread = new Thread(delegate()

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using MapiAdminTest;
+using Microsoft.Win32;
 using OPH3.Helper;
 using WELVILIA.Helper;
 using WELVILIA.Pages;
@@ -10,16 +11,18 @@ using Xunit;
 namespace Oph.Tests
 {
     /// <summary>
-    /// Each test starts with the Outlook 2013 stand-in registered and no test profile; the pages
-    /// are reached as the program reaches them, from a new main window.
+    /// Each test starts with the Outlook 2013 stand-in registered and no test profile, and leaves
+    /// the store's default profile as it was; the pages are reached as the program reaches them,
+    /// from a new main window.
     /// </summary>
     public abstract class WizardTestBase : IDisposable
     {
         protected const string TestProfile = "Test Profile";
+        readonly object defaultProfile = Profiles.Default(null);
 
         protected WizardTestBase()
         {
-            SettingsManager.Initialize();
+            TestSettings.Initialize();
             OutlookStandIn.Register(15);
             Profiles.Delete(TestProfile);
             BusinessLogic.ProfileName = TestProfile;
@@ -33,6 +36,11 @@ namespace Oph.Tests
 
         public void Dispose()
         {
+            if (defaultProfile != null)
+                Profiles.Default(defaultProfile);
+            else
+                using (RegistryKey profiles = Registry.CurrentUser.CreateSubKey(Profiles.Key))
+                    profiles.DeleteValue("DefaultProfile", false);
             Profiles.Delete(TestProfile);
             OutlookStandIn.Register(15);
         }
