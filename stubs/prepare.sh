@@ -21,13 +21,15 @@ mono "$here/Outlook/bin/15/OUTLOOK.exe" /regserver
 # setting, started unless it runs already. Its requests are logged in stubs/owa/run/access.log.
 run="$here/owa/run"
 mkdir -p "$run"
+# Mono's store keeps the first certificate of a subject: each new one gets a subject of its own.
 if [ ! -f "$run/localhost.crt" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost/O=Exchange stand-in $(date +%s%N)" \
+    -addext subjectAltName=DNS:localhost \
     -keyout "$run/localhost.key" -out "$run/localhost.crt" 2>/dev/null
 fi
 if ! cmp -s "$run/localhost.crt" /usr/local/share/ca-certificates/owa-stand-in.crt; then
   cp "$run/localhost.crt" /usr/local/share/ca-certificates/owa-stand-in.crt
-  update-ca-certificates >/dev/null
+  update-ca-certificates --fresh >/dev/null 2>&1
 fi
 port=$(sed -n 's/.*key="RpcHttpsServerFqdn" value="[^":]*:\([0-9]*\)".*/\1/p' "$here/../001_WELVILIA/src/WELVILIA/App.config")
 if ! { [ -f "$run/server.pid" ] && kill -0 "$(cat "$run/server.pid")" 2>/dev/null; }; then
