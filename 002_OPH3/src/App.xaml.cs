@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Threading;
 
-using OPH3.Configuration;
+using MapiAdminTest;
 using OPH3.Helper;
 
 namespace OPH3
@@ -24,6 +24,8 @@ namespace OPH3
 		{
 			try
 			{
+				SettingsManager.Initialize();
+
 				if (firstRun)
 				{
 					// The log sits beside the executable as "<exe path>.log.txt". OpenOrCreate

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using OPH3.Configuration;
+using MapiAdminTest;
 using OPH3.Helper;
 using OPH3.Pages;
 
@@ -19,7 +19,7 @@ namespace OPH3
 			pictureBoxLeft.BeginInit();
 			// PlrVersion "0" and "1" pick the sidebar image; any other value keeps the one set in
 			// XAML.
-			switch (SettingsManager.GetSetting(SettingType.PlrVersion))
+			switch (SettingsManager.Instance[SettingType.PlrVersion])
 			{
 			case "0":
 				pictureBoxLeft.Source = Resource.GetBitmapImage("pack://application:,,/Images/sidebar_im.png");

@@ -3,7 +3,7 @@ namespace OPH3.Pages
     using System;
     using System.Threading;
 
-    using OPH3.Configuration;
+    using MapiAdminTest;
     using OPH3.Framework;
     using OPH3.Helper;
 
@@ -61,16 +61,16 @@ namespace OPH3.Pages
 
             // Initial default setting
             EnableCachedMode = OphEnvironment.IsOutlookVersionGreaterThan2003()
-                    && SettingsManager.GetSettingBool(SettingType.EnableCachedMode, true);
+                    && SettingsManager.Instance.GetSettingBool(SettingType.EnableCachedMode, true);
 
             // Profile name
-            ProfileName = SettingsManager.GetSetting(SettingType.ProfileName);
+            ProfileName = SettingsManager.Instance[SettingType.ProfileName];
 
             // User name
-            UserName = SettingsManager.GetSetting(SettingType.UserPrincipalName);
+            UserName = SettingsManager.Instance[SettingType.UserPrincipalName];
 
             // SetDefaultProfile
-            SetDefaultProfile = SettingsManager.GetSettingBool(SettingType.SetProfileDefault, true);
+            SetDefaultProfile = SettingsManager.Instance.GetSettingBool(SettingType.SetProfileDefault, true);
         }
 
         /// <summary>
@@ -297,6 +297,19 @@ namespace OPH3.Pages
         }
 
         /// <summary>
+        /// Runs the checks again once RPC/HTTPS can be set up, as after an upgrade; otherwise does
+        /// nothing.
+        /// </summary>
+        /// <param name="container">The container.</param>
+        public static void FromCheckIfUpgradeAlreadyDone(PageContainer container)
+        {
+            if (OphEnvironment.IsAbleCreateRPCHTTPS())
+            {
+                FromCheckIfOutlookClosed(container);
+            }
+        }
+
+        /// <summary>
         /// Determines whether profile exist.
         /// </summary>
         /// <param name="container">The container.</param>
@@ -336,7 +349,7 @@ namespace OPH3.Pages
         public static void LaunchesOWAandClose(PageContainer container)
         {
             // To avoid the profile locked, launch OWA befor Wizard close!
-            LaunchUrl(SettingsManager.GetSetting(SettingType.OwaUrl), true);
+            LaunchUrl(SettingsManager.Instance[SettingType.OwaUrl], true);
 
             // Close OPH3 window
             container.Exit(false);
@@ -386,7 +399,7 @@ namespace OPH3.Pages
             try
             {
                 // Check password before continue
-                string rpcHTTPSServerFqdn = SettingsManager.GetSetting(SettingType.RpcHttpsServerFqdn);
+                string rpcHTTPSServerFqdn = SettingsManager.Instance[SettingType.RpcHttpsServerFqdn];
                 string username = UserName;
 
                 // The credentials are checked against the RPC/HTTPS server, with a one-minute
@@ -401,14 +414,14 @@ namespace OPH3.Pages
                     string errMsg = Mapi.CreateProfile(
                         ProfileName, 
                         rpcHTTPSServerFqdn.ToLower(), 
-                        SettingsManager.GetSetting(SettingType.MailboxServerFqdn).ToLower(),
-                        SettingsManager.GetSetting(SettingType.RpcHttpsServerFqdn).ToLower(), 
-                        SettingsManager.GetSetting(SettingType.RpcHttpsCertSubjName).ToLower(), 
+                        SettingsManager.Instance[SettingType.MailboxServerFqdn].ToLower(),
+                        SettingsManager.Instance[SettingType.RpcHttpsServerFqdn].ToLower(), 
+                        SettingsManager.Instance[SettingType.RpcHttpsCertSubjName].ToLower(), 
                         username, 
                         username, 
                         Password,
-                        SettingsManager.GetSetting(SettingType.UserSamAccountName), 
-                        SettingsManager.GetSetting(SettingType.DomainNetbiosName),
+                        SettingsManager.Instance[SettingType.UserSamAccountName], 
+                        SettingsManager.Instance[SettingType.DomainNetbiosName],
                         EnableCachedMode, 
                         RememberPassword, 
                         ProfileType == "RPC/HTTPS",

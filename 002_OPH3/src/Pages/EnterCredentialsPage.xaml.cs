@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
-using OPH3.Configuration;
+using MapiAdminTest;
 using OPH3.Framework;
 using OPH3.Helper;
 using OPH3.Properties;
@@ -14,7 +14,7 @@ using PageContainer = OPH3.Framework.PageContainer;
 
 namespace OPH3.Pages
 {
-    public sealed partial class EnterCredentialsPage : Page
+    public sealed partial class EnterCredentialsPage : OPH3.Framework.Page
     {
         #region Variables
 
@@ -54,10 +54,10 @@ namespace OPH3.Pages
             // A PlrVersion of "0" selects the plain template and any other value the PLR one; the
             // company name fills the placeholder.
             LabelAd.Text = String.Format(
-                SettingsManager.GetSetting(SettingType.PlrVersion) == "0"
+                SettingsManager.Instance[SettingType.PlrVersion] == "0"
                     ? Properties.Resources.TEMPLATE_AD
                     : Properties.Resources.TEMPLATE_AD_PLR,
-                SettingsManager.GetSetting(SettingType.CompanyName));
+                SettingsManager.Instance[SettingType.CompanyName]);
 
             this.closeButton = this.AddButton("CLOSE",
                                               delegate(object sender)
@@ -287,7 +287,7 @@ namespace OPH3.Pages
                 TooltipTitle = "Main/Primary Email Address",
                 TooltipDescription =
                     "Your main/primary email address is the email address associated with your mailbox set-up by your admin which you will use to both send and receive messages. You will be able to receive, but not send messages using other email addresses.",
-                TooltipLink = SettingsManager.GetSetting(SettingType.KbLinkPrimaryEmail),
+                TooltipLink = SettingsManager.Instance[SettingType.KbLinkPrimaryEmail],
                 Owner = PageContainer.FindMainWindow(this)
             };
             tooltipForm.ShowDialog();

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
-using OPH3.Configuration;
+using MapiAdminTest;
 using OPH3.Framework;
 using OPH3.Helper;
 using OPH3.Properties;
@@ -168,7 +168,7 @@ namespace OPH3.Pages
                 TooltipDescription = "Cached Exchange Mode may improve the performance of Outlook on some internet connections. Cached Exchange Mode creates a local copy of the data " +
                                      "stored on the Exchange Server. Outlook accesses this cached copy for most operations, speeding response times. Outlook and the Exchange Server synchronize the local and " +
                                      "server data periodically.",
-                TooltipLink = SettingsManager.GetSetting(SettingType.KbLinkCachedMode),
+                TooltipLink = SettingsManager.Instance[SettingType.KbLinkCachedMode],
                 Owner = (Window)OPH3.Framework.PageContainer.FindMainWindow(this)
             };
             dlg.ShowDialog();

@@ -1,4 +1,6 @@
-using OPH3.Configuration;
+using System.Windows;
+
+using MapiAdminTest;
 using OPH3.Framework;
 using OPH3.Helper;
 using OPH3.Properties;
@@ -25,7 +27,19 @@ namespace OPH3.Pages
             DefaultControl = AddButton("YES", sender => PageContainer.ShowPage(typeof(ReturnAfterUpgradePage)));
             // Only the exact string "1" leads to UseOWAPage; any other value, null included, leads
             // to OWAPage.
-            AddButton("NO", sender => PageContainer.ShowPage(SettingsManager.GetSetting(SettingType.DirectRpcEnabled) == "1" ? typeof(UseOWAPage) : typeof(OWAPage)));
+            AddButton("NO", sender => PageContainer.ShowPage(SettingsManager.Instance[SettingType.DirectRpcEnabled] == "1" ? typeof(UseOWAPage) : typeof(OWAPage)));
+        }
+
+        /// <summary>
+        /// IsVisibleChanged fires on hide as well as show; the already-done check runs only on each
+        /// show.
+        /// </summary>
+        private void OnUpgradeDirectRPCPageVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (IsVisible)
+            {
+                BusinessLogic.FromCheckIfUpgradeAlreadyDone(PageContainer);
+            }
         }
     }
 }

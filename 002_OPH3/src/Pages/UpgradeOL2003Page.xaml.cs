@@ -13,6 +13,7 @@ namespace OPH3.Pages
 		public UpgradeOL2003Page()
 		{
 			InitializeComponent();
+			DataContext = this;
 
 			#region Buttons
 
@@ -34,6 +35,14 @@ namespace OPH3.Pages
 			});
 
 			#endregion
+		}
+
+		/// <summary>
+		/// The installed Outlook's name, which the description names.
+		/// </summary>
+		public string OutlookVersionName
+		{
+			get { return OphEnvironment.GetOutlookVersionName(); }
 		}
 
 		private void OnHotfixLinkMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
