@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
-using MapiAdminTest;
 using Microsoft.Win32;
 using WELVILIA;
 using WELVILIA.Framework;
@@ -230,19 +229,6 @@ namespace Oph.Tests
                 ExceptionDispatchInfo.Capture(error).Throw();
             if (unexpected != null)
                 throw new InvalidOperationException("Unexpected dialog: " + unexpected);
-        }
-
-        /// <summary>
-        /// Lets the message loop run for a while, so that dialogs open and timers tick.
-        /// </summary>
-        public static void Pump(int milliseconds)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
 
         public static void Click(Form dialog, string button)
