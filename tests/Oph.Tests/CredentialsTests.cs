@@ -142,6 +142,14 @@ namespace Oph.Tests
         }
 
         [Fact]
+        public void OwaFormsLoginSendsANonAsciiPasswordAsUtf8()
+        {
+            CookieCollection cookies = OwaAuth.Authenticate("https://" + OwaStandIn.Server + "/owa/auth/owaauth.dll", "https://" + OwaStandIn.Server + "/owa/",
+                new NetworkCredential("anna.mueller@example.com", "Grüße-2026"), TimeSpan.FromSeconds(30));
+            Assert.NotNull(cookies["sessionid"]);
+        }
+
+        [Fact]
         public void CredentialCheckFallsBackFromAutodiscoverToOwa()
         {
             string requests = OwaStandIn.RequestsDuring(delegate

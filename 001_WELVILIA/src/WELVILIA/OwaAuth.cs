@@ -50,7 +50,7 @@ namespace WELVILIA
             string postString = String.Format("destination={0}&flags=0&forcedownlevel=0&trusted=1&username={1}&password={2}&isUtf8=1",
             HttpUtility.UrlEncode(destinationUrl), 
             HttpUtility.UrlEncode(user),
-            HttpUtility.UrlEncodeUnicode(credential.Password));
+            HttpUtility.UrlEncode(credential.Password, Encoding.UTF8));
             // The body must be written and the stream closed before GetResponse is called.
             using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
             {
