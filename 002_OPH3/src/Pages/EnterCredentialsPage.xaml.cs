@@ -27,6 +27,7 @@ namespace OPH3.Pages
 
         private readonly UIElement closeButton;
         private readonly UIElement nextButton;
+        private readonly bool rememberPasswordChecked;
 
         #endregion
 
@@ -40,9 +41,9 @@ namespace OPH3.Pages
             InitializeComponent();
             PictureBoxProcessing.Image = Resource.GetDrawingImage("process.gif");
 
-            // This flag sets the visibility of the remember-password controls and also gates the
-            // stored preference.
-            var rememberPasswordChecked = OphEnvironment.GetOutlookVersion() > 5 && OphEnvironment.IsSupportSaveCredential();
+            // This flag sets the visibility of the remember-password controls, here and in
+            // SwitchVisible, and also gates the stored preference.
+            rememberPasswordChecked = OphEnvironment.GetOutlookVersion() > 5 && OphEnvironment.IsSupportSaveCredential();
             CheckBoxRememberPassword.Visibility = LinkLabelRememberPassword.Visibility = rememberPasswordChecked
                                                                                               ? Visibility.Visible
                                                                                               : Visibility.Collapsed;
@@ -170,7 +171,7 @@ namespace OPH3.Pages
                 this.nextButton.Visibility = visible ? Visibility.Visible : Visibility.Hidden;
 
             this.LinkLabelRememberPassword.Visibility = this.CheckBoxRememberPassword.Visibility = visible &&
-                                                        OphEnvironment.GetWindowsVersion() > new Version(5, 0)
+                                                        rememberPasswordChecked
                                                             ? Visibility.Visible
                                                             : Visibility.Hidden;
 

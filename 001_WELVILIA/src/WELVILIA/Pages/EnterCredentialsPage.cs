@@ -44,6 +44,7 @@ namespace WELVILIA.Pages
 		private System.Windows.Forms.LinkLabel			linkLabelRememberPassword;
 		private System.Windows.Forms.Button				nextButton;
 		private Regex									regexEmail = new Regex(@"^[\w\._\'%+-]+@[\w.-]+\.[\w-]+$", RegexOptions.ECMAScript);
+		private bool									bSupportRememberPassword;
 
 		#endregion
 
@@ -52,7 +53,7 @@ namespace WELVILIA.Pages
 			InitializeComponent();
 			
 			// Check Outlook version and saved credential support
-			bool bSupportRememberPassword = (Environment.GetOutlookVersion() > 5.0f) && Environment.IsSupportSaveCredential();
+			bSupportRememberPassword = (Environment.GetOutlookVersion() > 5.0f) && Environment.IsSupportSaveCredential();
 			linkLabelRememberPassword.Visible = bSupportRememberPassword;
 			checkBoxRememberPassword.Visible  = bSupportRememberPassword;
 
@@ -95,10 +96,9 @@ namespace WELVILIA.Pages
 			textBoxEmail.Visible					= visible;
 			labelPassword.Visible					= visible;
 			textBoxPassword.Visible					= visible;
-			// Each call sets these two from the Windows version alone, replacing what the
-			// constructor set.
-			linkLabelRememberPassword.Visible		= visible && Environment.GetWindowsVersion() > new Version(5,0);
-			checkBoxRememberPassword.Visible		= visible && Environment.GetWindowsVersion() > new Version(5,0);
+			// Shown only where the constructor found saved passwords supported.
+			linkLabelRememberPassword.Visible		= visible && bSupportRememberPassword;
+			checkBoxRememberPassword.Visible		= visible && bSupportRememberPassword;
 
 			labelWait.Visible						= !visible;
 			pictureBoxProcessing.Visible			= !visible;
