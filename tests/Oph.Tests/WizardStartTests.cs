@@ -66,14 +66,29 @@ namespace Oph.Tests
         [Fact]
         public void WithOutlookAndNoProfileTheCredentialsPageShows()
         {
-            Ui.Run(delegate
+            // Another mail client is the default: the profile check makes Outlook the default.
+            using (RegistryKey mail = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Clients\Mail"))
+                mail.SetValue(string.Empty, "Other Mail");
+            using (RegistryKey command = Registry.ClassesRoot.CreateSubKey(@"mailto\shell\open\command"))
+                command.SetValue(string.Empty, "other.exe %1");
+            try
             {
-                using (Wizard wizard = new Wizard())
+                Ui.Run(delegate
                 {
-                    Assert.IsType<EnterCredentialsPage>(wizard.Page);
-                    Assert.Equal("RPC/HTTPS", BusinessLogic.ProfileType);
-                }
-            });
+                    using (Wizard wizard = new Wizard())
+                    {
+                        Assert.IsType<EnterCredentialsPage>(wizard.Page);
+                        Assert.Equal("RPC/HTTPS", BusinessLogic.ProfileType);
+                    }
+                });
+                using (RegistryKey command = Registry.ClassesRoot.OpenSubKey(@"mailto\shell\open\command"))
+                    Assert.Equal("\"" + OphEnvironment.GetOutlookExecutable() + "\" -c IPM.Note /m \"%1\"", command.GetValue(string.Empty));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Clients", false);
+                Registry.ClassesRoot.DeleteSubKeyTree("mailto", false);
+            }
         }
 
         [Fact]

@@ -341,7 +341,7 @@ namespace OPH3.Helper
 						if (lmMailSubkey != null && classesCommandSubkey != null)
 						{
 							classesCommandSubkey.SetValue(string.Empty,
-								                          string.Format("\"{0}\" -c IPM.Note /m \"%%1\"", executable));
+								                          string.Format("\"{0}\" -c IPM.Note /m \"%1\"", executable));
 							lmMailSubkey.SetValue(string.Empty, "Microsoft Outlook");
 						}
 					}
