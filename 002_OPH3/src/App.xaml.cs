@@ -28,10 +28,10 @@ namespace OPH3
 
 				if (firstRun)
 				{
-					// The log sits beside the executable as "<exe path>.log.txt". OpenOrCreate
-					// starts writing at offset 0 of an existing file, and FileShare.ReadWrite lets
-					// another instance open it too.
-					Trace.Listeners.Add(new TextWriterTraceListener(new FileStream(Assembly.GetExecutingAssembly().Location + ".log.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)));
+					// The log sits beside the executable as "<exe path>.log.txt". Append adds to
+					// the end of an existing file, and FileShare.ReadWrite lets another instance
+					// open it too.
+					Trace.Listeners.Add(new TextWriterTraceListener(new FileStream(Assembly.GetExecutingAssembly().Location + ".log.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite)));
 					Trace.AutoFlush = true;
 
 					Logging.WriteLine("EXE: " + Assembly.GetExecutingAssembly().FullName);
@@ -100,6 +100,7 @@ namespace OPH3
 				{
 					// Exception cannot be logged!
 				}
+				Shutdown();
 			}
 		}
 

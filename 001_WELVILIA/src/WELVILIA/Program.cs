@@ -20,7 +20,7 @@ namespace WELVILIA
 			SettingsManager.Initialize();
 
 			// The log sits beside the executable as "<exe path>.log.txt", as OPH3 writes it.
-			Trace.Listeners.Add(new TextWriterTraceListener(new FileStream(Assembly.GetExecutingAssembly().Location + ".log.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)));
+			Trace.Listeners.Add(new TextWriterTraceListener(new FileStream(Assembly.GetExecutingAssembly().Location + ".log.txt", FileMode.Append, FileAccess.Write, FileShare.ReadWrite)));
 			Trace.AutoFlush = true;
 			Logging.WriteLine("EXE: " + Assembly.GetExecutingAssembly().FullName);
 
