@@ -114,7 +114,7 @@ namespace OPH3.Helper
                 case ProductType.StorageEnterpriseServer:
                     return " Storage Server Enterprise Edition";
                 case ProductType.StorageExpressServer:
-                    return " Storage Server Standard Edition";
+                    return " Storage Server Express Edition";
                 case ProductType.StorageStandardServer:
                     return " Storage Server Standard Edition";
                 case ProductType.StorageWorkgroupServer:

@@ -47,8 +47,8 @@ namespace OPH3.Pages
             // without a prior check.
             if (CheckProfileName())
             {
-                // The text is stored as typed, and the length check above used the trimmed form.
-                BusinessLogic.ProfileName = TextBoxProfileName.Text;
+                // The trimmed text is stored, the form the length check above used.
+                BusinessLogic.ProfileName = TextBoxProfileName.Text.Trim();
                 BusinessLogic.FromCheckProfileExist(PageContainer);
             }
         }

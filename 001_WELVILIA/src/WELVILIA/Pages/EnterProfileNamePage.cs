@@ -61,9 +61,9 @@ namespace WELVILIA.Pages
 		{
 			if (CheckProfileName())
 			{
-				// Stored before FromCheckProfileExist so that call sees the new name. The
-				// untrimmed text is stored, though the check trims.
-				BusinessLogic.ProfileName = textBoxProfileName.Text;
+				// Stored before FromCheckProfileExist so that call sees the new name, trimmed as
+				// the check trims it.
+				BusinessLogic.ProfileName = textBoxProfileName.Text.Trim();
 				BusinessLogic.FromCheckProfileExist(this.PageContainer);
 			}
 		}
