@@ -287,9 +287,9 @@ namespace OPH3.Helper
 			{
 				if (lmMailSubkey != null)
 				{
-					var mailClinentName = lmMailSubkey.GetValue(string.Empty) as string;
-					Logging.WriteLine("Mail client name: " + mailClinentName);
-					if (string.CompareOrdinal("Microsoft Outlook", mailClinentName) == 0)
+					var mailClientName = lmMailSubkey.GetValue(string.Empty) as string;
+					Logging.WriteLine("Mail client name: " + mailClientName);
+					if (string.CompareOrdinal("Microsoft Outlook", mailClientName) == 0)
 					{
 						using (
 							var classesCommandSubkey = Registry.ClassesRoot.OpenSubKey(@"mailto\shell\open\command"))

@@ -45,7 +45,7 @@ namespace OPH3.Helper
         {
             // This stays Undefined below major version 6, where the native call is skipped, and
             // GetProductTypeName then returns " Unknown".
-            ProductType getprotype = ProductType.Undefined;
+            ProductType productType = ProductType.Undefined;
 
             // This guard keeps the native call from running on older Windows, where the entry
             // point is missing.
@@ -56,10 +56,10 @@ namespace OPH3.Helper
                 GetProductInfo(
                     osMajorVersion, osMinorVersion,
                     spMajorVersion, spMinorVersion,
-                    out getprotype);
+                    out productType);
             }
 
-            return getprotype;
+            return productType;
         }
 
         /// <summary>

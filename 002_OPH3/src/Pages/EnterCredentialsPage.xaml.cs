@@ -27,7 +27,7 @@ namespace OPH3.Pages
 
         private readonly UIElement closeButton;
         private readonly UIElement nextButton;
-        private readonly bool rememberPasswordChecked;
+        private readonly bool rememberPasswordSupported;
 
         #endregion
 
@@ -43,14 +43,14 @@ namespace OPH3.Pages
 
             // This flag sets the visibility of the remember-password controls, here and in
             // SwitchVisible, and also gates the stored preference.
-            rememberPasswordChecked = OphEnvironment.GetOutlookVersion() > 5 && OphEnvironment.IsSupportSaveCredential();
-            CheckBoxRememberPassword.Visibility = LinkLabelRememberPassword.Visibility = rememberPasswordChecked
+            rememberPasswordSupported = OphEnvironment.GetOutlookVersion() > 5 && OphEnvironment.IsSupportSaveCredential();
+            CheckBoxRememberPassword.Visibility = LinkLabelRememberPassword.Visibility = rememberPasswordSupported
                                                                                               ? Visibility.Visible
                                                                                               : Visibility.Collapsed;
 
             // The stored choice applies only when the option is offered; otherwise the box starts
             // unchecked.
-            CheckBoxRememberPassword.IsChecked = rememberPasswordChecked && BusinessLogic.RememberPassword;
+            CheckBoxRememberPassword.IsChecked = rememberPasswordSupported && BusinessLogic.RememberPassword;
 
             // A PlrVersion of "0" selects the plain template and any other value the PLR one; the
             // company name fills the placeholder.
@@ -171,7 +171,7 @@ namespace OPH3.Pages
                 this.nextButton.Visibility = visible ? Visibility.Visible : Visibility.Hidden;
 
             this.LinkLabelRememberPassword.Visibility = this.CheckBoxRememberPassword.Visibility = visible &&
-                                                        rememberPasswordChecked
+                                                        rememberPasswordSupported
                                                             ? Visibility.Visible
                                                             : Visibility.Hidden;
 
