@@ -33,7 +33,7 @@ namespace OPH3
 
 			OphEnvironment.GetOutlookVersionName();
 			OphEnvironment.GetWindowsVersionName();
-			string sp = OphEnvironment.GetServicePack();
+			OphEnvironment.GetServicePack();
 			if (OphEnvironment.IsEXCHcapableOLKinstalled())
 			{
                 BusinessLogic.FromCheckIfOutlookClosed(Container);

@@ -22,7 +22,7 @@ namespace MapiAdminTest
             // instead of throwing.
             foreach (string settingName in Enum.GetNames(typeof(SettingType)))
             {
-                string value = System.Configuration.ConfigurationSettings.AppSettings[settingName] as string;
+                string value = System.Configuration.ConfigurationSettings.AppSettings[settingName];
                 try
                 {
                     SettingType setting =
@@ -63,8 +63,7 @@ namespace MapiAdminTest
             else
             {
                 value = value.ToLower();
-                return value.Equals("true") || value.Equals("on") || value.Equals("1") || value.Equals("yes")
-                    ? true : false;
+                return value.Equals("true") || value.Equals("on") || value.Equals("1") || value.Equals("yes");
             }
         }
 

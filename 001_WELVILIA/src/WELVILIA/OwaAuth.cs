@@ -24,8 +24,7 @@ namespace WELVILIA
 		/// </summary>
 		static private HttpWebRequest GetRequestObject(string uri, string method, int requestTimeout)
 		{
-			Uri Uri = new Uri(uri);
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Uri);
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(uri));
 			request.CookieContainer = new CookieContainer();
 			request.Method = method;
 			request.Timeout = requestTimeout;
@@ -59,8 +58,7 @@ namespace WELVILIA
 
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
-                CookieCollection cookies = response.Cookies;
-                return cookies;
+                return response.Cookies;
             }
         }
 

@@ -150,7 +150,7 @@ namespace OPH3.Pages
                 TooltipTitle = "Profile Name",
                 TooltipDescription = "A profile is what Outlook uses to remember which email accounts you use and where the data " +
                                      "for each account is stored. This name will only be viewable by you.",
-                Owner = (Window)OPH3.Framework.PageContainer.FindMainWindow(this)
+                Owner = OPH3.Framework.PageContainer.FindMainWindow(this)
             };
             dlg.ShowDialog();
         }
@@ -169,7 +169,7 @@ namespace OPH3.Pages
                                      "stored on the Exchange Server. Outlook accesses this cached copy for most operations, speeding response times. Outlook and the Exchange Server synchronize the local and " +
                                      "server data periodically.",
                 TooltipLink = SettingsManager.Instance[SettingType.KbLinkCachedMode],
-                Owner = (Window)OPH3.Framework.PageContainer.FindMainWindow(this)
+                Owner = OPH3.Framework.PageContainer.FindMainWindow(this)
             };
             dlg.ShowDialog();
         }
