@@ -31,7 +31,7 @@ if ! cmp -s "$run/localhost.crt" /usr/local/share/ca-certificates/owa-stand-in.c
   cp "$run/localhost.crt" /usr/local/share/ca-certificates/owa-stand-in.crt
   update-ca-certificates --fresh >/dev/null 2>&1
 fi
-port=$(sed -n 's/.*key="RpcHttpsServerFqdn" value="[^":]*:\([0-9]*\)".*/\1/p' "$here/../001_WELVILIA/src/WELVILIA/App.config")
+port=$(sed -n 's/.*key="RpcHttpsServerFqdn" value="[^":]*:\([0-9]*\)".*/\1/p' "$here/../src/WELVILIA/App.config")
 if ! { [ -f "$run/server.pid" ] && kill -0 "$(cat "$run/server.pid")" 2>/dev/null; }; then
   nohup python3 "$here/owa/server.py" "$port" "$run" >/dev/null 2>>"$run/access.log" &
   echo $! > "$run/server.pid"
